@@ -1,0 +1,3 @@
+public enum Direction {
+    Start, Right, Front, Left, Back
+};
