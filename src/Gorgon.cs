@@ -91,10 +91,10 @@ public class Gorgon : MonoBehaviour {
 
 		//Check for player directly in front
 		RaycastHit hit;
-		// A clear forward ray to the player switches any state to Hunt and drops the current
+		// A clear forward ray to the player switches any other state to Hunt and drops the current
 		// target cell.
 		Physics.Raycast(transform.position, transform.forward, out hit);
-		if (hit.collider != null && hit.collider.GetComponent<Player>()) {
+		if (hit.collider != null && hit.collider.GetComponent<Player>() && state != State.Hunt) {
 			nextCell = null;
 			state = State.Hunt;
 		}

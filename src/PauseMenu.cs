@@ -69,10 +69,12 @@ public class PauseMenu : MonoBehaviour {
     public void Resume()
     {
         paused = false;
+        pausePanel.SetActive(paused);
     }
 
     public void MainMenu()
     {
+        Gorgon.all = new List<Gorgon>();
         Time.timeScale = defaultTime;
         UnityEngine.SceneManagement.SceneManager.LoadScene("Main Menu");
     }
