@@ -16,9 +16,8 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return o is not null && !o.gone; }
 
 		public static T Instantiate<T>(T original) where T : Object {
-			var copy = ((GameObject)(Object)original).Copy(null);
-			if (copy.activeSelf) Engine.Awake(copy);
-			return (T)(Object)copy;
+			var t = ((GameObject)(Object)original).transform;
+			return Instantiate(original, t.position, t.rotation);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
