@@ -21,9 +21,10 @@ public class RuleTests : Play {
 		Assert.Single(deadEnds, c => c.loot == Loot.Type.Sword);
 		Assert.Single(deadEnds, c => c.loot == Loot.Type.Shield);
 		Assert.Equal(deadEnds.Count - 2, deadEnds.Count(c => c.loot == Loot.Type.Coin));
-		string layout = string.Join(",", cells.Select(c => (c.WallRight, c.WallFront, c.WallLeft, c.WallBack, c.loot)));
+		string Layout() => string.Join(",", Cells().Select(c => (c.WallRight, c.WallFront, c.WallLeft, c.WallBack, c.loot)));
+		string layout = Layout();
 		Run("key escape", "click Restart");
-		Assert.Equal(layout, string.Join(",", Cells().Select(c => (c.WallRight, c.WallFront, c.WallLeft, c.WallBack, c.loot))));
+		Assert.Equal(layout, Layout());
 	}
 
 	[Fact]
