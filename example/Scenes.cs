@@ -41,7 +41,6 @@ public static class Scenes {
 
 	static void GameScene(string scene) {
 		var maze = Make("Maze", null).AddComponent<MazeSpawner>();
-		maze.AddGaps = false;
 		maze.Floor = Engine.Prefab(new GameObject("Floor"));
 		maze.Roof = Engine.Prefab(new GameObject("Roof"));
 		maze.Pillar = Engine.Prefab(new GameObject("Pillar"));
@@ -165,10 +164,11 @@ public static class Scenes {
 		var maze = MazeSpawner.instance;
 		if (maze) {
 			var marks = new string[maze.Rows, maze.Columns];
+			float step = maze.CellSize + (maze.AddGaps ? .2f : 0);
 			foreach (var go in Engine.objects.Where(go => go.activeInHierarchy).ToList()) {
 				var mark = go.GetComponent<Player>() ? "P" : go.GetComponent<Loot>() ? Mark(go.GetComponent<Loot>().type) : "";
 				if (go.GetComponent<Gorgon>()) mark = Gorgon.all.Contains(go.GetComponent<Gorgon>()) ? "G" : "X";
-				int column = (int)Math.Round(go.transform.position.x / maze.CellSize), row = (int)Math.Round(go.transform.position.z / maze.CellSize);
+				int column = (int)Math.Round(go.transform.position.x / step), row = (int)Math.Round(go.transform.position.z / step);
 				if (mark != "" && row >= 0 && row < maze.Rows && column >= 0 && column < maze.Columns) marks[row, column] += mark;
 			}
 			for (int row = maze.Rows - 1; row >= 0; row--) {

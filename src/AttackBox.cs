@@ -1,6 +1,6 @@
 /*
  * Plays a 0.3-second attack: the trigger collider and the "attacking" animator flag are on only
- * for that window, and a Gorgon touching the trigger in that time takes 25 damage.
+ * for that window, and the first Gorgon touching the trigger in that time takes 25 damage.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ public class AttackBox : MonoBehaviour {
 	Collider col;
 	Animator anim;
 
-	bool canDamage = true;
+	bool canDamage = false;
 
 	void Awake() {
 		col = GetComponent<Collider>();
@@ -32,7 +32,7 @@ public class AttackBox : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) {
-		if(other.GetComponent<Gorgon>()) {
+		if(canDamage && other.GetComponent<Gorgon>()) {
 			other.GetComponent<Gorgon>().TakeDamage(25);
 			canDamage = false;
 		}

@@ -65,7 +65,8 @@ public class Gorgon : MonoBehaviour {
 		// Every other id starts at the far corner (Columns-1, Rows-1).
 		int row = id == 2 ? 0 : ms.Rows-1;
 
-		transform.position = new Vector3(col*ms.CellSize, 1f, row*ms.CellSize);
+		float step = ms.CellSize + (ms.AddGaps ? .2f : 0);
+		transform.position = new Vector3(col*step, 1f, row*step);
 		currentCell = ms.GetMazeCell(row, col);
 	}
 
@@ -187,7 +188,7 @@ public class Gorgon : MonoBehaviour {
 				MoveTowardsNextCell(alertSpeed);
 			}
 			else {
-				if (currentPath.Count > 0) {
+				if (currentPath != null && currentPath.Count > 0) {
 					nextCell = currentPath.Pop();
 
 					//If the next cell ahead is actually the one directly behind us..., then

@@ -28,7 +28,8 @@ public class MazeCell {
 		loc = new Vector2(x, y);
 
 		var ms = MazeSpawner.instance;
-		position = new Vector3(x*ms.CellSize, 0f, y*ms.CellSize);
+		float step = ms.CellSize + (ms.AddGaps ? .2f : 0);
+		position = new Vector3(x*step, 0f, y*step);
 	}
 
 	public int x { get { return (int)loc.x; } }

@@ -26,6 +26,9 @@ public class ToolSet : MonoBehaviour {
             active = value;
 
             OnChanged.Invoke();
+
+            if (active != null)
+                active.Activate();
         }
     }
 

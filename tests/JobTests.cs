@@ -68,7 +68,7 @@ public class JobTests : Play {
 			if (!c.WallLeft) open.Add(maze.GetMazeCell(c.y, c.x - 1));
 			if (!c.WallBack) open.Add(maze.GetMazeCell(c.y - 1, c.x));
 			Assert.Equal(open, c.neighbours);
-			Assert.Equal(new Vector3(c.x * 4, 0, c.y * 4), c.position);
+			Assert.Equal(new Vector3(c.x * 4.2f, 0, c.y * 4.2f), c.position);
 		}
 	}
 
@@ -77,8 +77,8 @@ public class JobTests : Play {
 		StartGame("Clear", 5, 4, 2);
 		Assert.Equal(new object[] { 0, 1 }, Gorgon.all.Select(g => Field(g, "id")));
 		Assert.DoesNotContain(Engine.objects, go => go.name == "Gorgon 2");
-		Assert.Equal(new Vector3(16, 1, 12), Gorgon.all[0].transform.position);
-		Assert.Equal(new Vector3(0, 1, 12), Gorgon.all[1].transform.position);
+		Assert.Equal(new Vector3(4 * 4.2f, 1, 3 * 4.2f), Gorgon.all[0].transform.position);
+		Assert.Equal(new Vector3(0, 1, 3 * 4.2f), Gorgon.all[1].transform.position);
 	}
 
 	[Fact]
@@ -107,6 +107,9 @@ public class JobTests : Play {
 		Run("wait 1.5");
 		Assert.Equal("Alert", State(gorgon));
 		Assert.True(Until(() => ToPlayer(gorgon) < 3, 12));
+		Run("hold s", "wait 1.2", "release s", "key q");
+		Assert.True(Until(() => State(gorgon) == "Alert", 2));
+		Assert.True(Until(() => State(gorgon) == "Searching", 3));
 	}
 
 	[Fact]
@@ -295,6 +298,7 @@ public class JobTests : Play {
 		Assert.True(eraser.sub.activeSelf);
 		eraser.GetComponent<Toggle>().isOn = false;
 		Assert.Equal(pen, set.Active);
+		Assert.True(pen.sub.activeSelf);
 		Assert.False(eraser.sub.activeSelf);
 		Run("click Brush");
 		set.Reset();

@@ -71,7 +71,8 @@ public abstract class Play {
 	protected static List<MazeCell> ShortestPath(MazeCell start) {
 		var maze = MazeSpawner.instance;
 		var p = Player.instance.transform.position;
-		var goal = maze.GetMazeCell((int)Math.Round(p.z / maze.CellSize), (int)Math.Round(p.x / maze.CellSize));
+		float step = maze.CellSize + (maze.AddGaps ? .2f : 0);
+		var goal = maze.GetMazeCell((int)Math.Round(p.z / step), (int)Math.Round(p.x / step));
 		var from = new Dictionary<MazeCell, MazeCell> { { start, null } };
 		var queue = new Queue<MazeCell>(new[] { start });
 		while (queue.Count > 0) {
