@@ -65,8 +65,7 @@ public class Gorgon : MonoBehaviour {
 		// Every other id starts at the far corner (Columns-1, Rows-1).
 		int row = id == 2 ? 0 : ms.Rows-1;
 
-		float step = ms.CellSize + (ms.AddGaps ? .2f : 0);
-		transform.position = new Vector3(col*step, 1f, row*step);
+		transform.position = ms.GetMazeCell(row, col).position + new Vector3(0f, 1f, 0f);
 		currentCell = ms.GetMazeCell(row, col);
 	}
 
