@@ -17,14 +17,14 @@ public class Tool : MonoBehaviour {
 
     void activateComponents(bool on)
     {
-        var component = GetComponent<Button>();
-        var c2 = GetComponent<Toggle>();
+        var button = GetComponent<Button>();
+        var toggle = GetComponent<Toggle>();
 
-        if (component != null)
-            component.interactable = !on;
+        if (button != null)
+            button.interactable = !on;
 
-        if (c2 != null && c2.isOn != on)
-            c2.isOn = on;
+        if (toggle != null && toggle.isOn != on)
+            toggle.isOn = on;
     }
 
     void activateSubs(bool on)
