@@ -154,19 +154,19 @@ public class Gorgon : MonoBehaviour {
 					// picks the lowest timesVisited, and a tie goes to the earlier entry. Example:
 					// visits [2,0,0] picks index 1. Neighbour order is right, front, left, back,
 					// as MazeSpawner adds them.
-					List<MazeCell> shuffled = new List<MazeCell>(currentCell.neighbours);
-					shuffled.Remove(prevCell);
-					int nextIndex = shuffled[0].timesVisited;
-					int bestVisit = 0;
-					for (int i = 1; i < shuffled.Count;i++) {
-						int curVis = shuffled[i].timesVisited;
-						if (curVis < nextIndex) {
-							nextIndex = curVis;
-							bestVisit = i;
+					List<MazeCell> choices = new List<MazeCell>(currentCell.neighbours);
+					choices.Remove(prevCell);
+					int bestVisit = choices[0].timesVisited;
+					int nextIndex = 0;
+					for (int i = 1; i < choices.Count;i++) {
+						int curVis = choices[i].timesVisited;
+						if (curVis < bestVisit) {
+							bestVisit = curVis;
+							nextIndex = i;
 						}
 					}
 
-					nextCell = shuffled[bestVisit];
+					nextCell = choices[nextIndex];
 				}
 				else {
 					nextCell = currentCell.neighbours[0];
