@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
 using Xunit;
 
-// One test a job of the plan, driven through the example's scenes as a player would.
+// One test a job, driven through the example's scenes as a player would.
 public class JobTests : Play {
 	const string Settings = "Menu/Canvas/Settings/";
 
