@@ -65,8 +65,8 @@ public class Gorgon : MonoBehaviour {
 		// Every other id starts at the far corner (Columns-1, Rows-1).
 		int row = id == 2 ? 0 : ms.Rows-1;
 
-		transform.position = ms.GetMazeCell(row, col).position + new Vector3(0f, 1f, 0f);
 		currentCell = ms.GetMazeCell(row, col);
+		transform.position = currentCell.position + new Vector3(0f, 1f, 0f);
 	}
 
 	/// <summary>
