@@ -67,12 +67,10 @@ public abstract class Play {
 		return Enumerable.Range(0, maze.Rows * maze.Columns).Select(i => maze.GetMazeCell(i / maze.Columns, i % maze.Columns)).ToList();
 	}
 
-	// The cells from start to the player's cell, by breadth-first search over the neighbours.
+	// The cells from start to the cell nearest the player, by breadth-first search over the neighbours.
 	protected static List<MazeCell> ShortestPath(MazeCell start) {
-		var maze = MazeSpawner.instance;
 		var p = Player.instance.transform.position;
-		float step = maze.CellSize + (maze.AddGaps ? .2f : 0);
-		var goal = maze.GetMazeCell((int)Math.Round(p.z / step), (int)Math.Round(p.x / step));
+		var goal = Cells().OrderBy(c => Vector3.Distance(c.position, p)).First();
 		var from = new Dictionary<MazeCell, MazeCell> { { start, null } };
 		var queue = new Queue<MazeCell>(new[] { start });
 		while (queue.Count > 0) {
